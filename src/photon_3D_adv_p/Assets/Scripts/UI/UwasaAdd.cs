@@ -26,7 +26,7 @@ public class UwasaAdd : MonoBehaviour
         {
             GameObject a = Instantiate(image);
             a.transform.SetParent(parent.transform);
-            a.transform.FindChild("Text").GetComponent<UwasaImage>().uwasa = uwasa;
+            a.transform.FindChild("Image").GetComponent<UwasaImage>().uwasa = uwasa;
             uwasa = null;
         }
 
