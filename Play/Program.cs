@@ -47,7 +47,7 @@ public static class Program
         var sb = new StringBuilder();
         sb.AppendLine("== scene: " + SceneManager.GetActiveScene().name);
         var player = GameObject.FindGameObjectWithTag("Player");
-        if (player != null) sb.AppendLine("player: " + player.transform.position);
+        if (player != null) sb.AppendLine("player: " + player.transform.position + (player.GetComponent<Control>().enabled ? ", control on" : ", control off"));
         foreach (var g in Host.Objects.Where(g => g.transform.parent == null).ToList()) Walk(g, g.name, sb);
         return sb.ToString();
     }

@@ -327,7 +327,7 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly && !f.FieldType.IsValueType) continue;
+                    if (f.Attributes.HasFlag(FieldAttributes.NotSerialized) || f.IsInitOnly && !f.FieldType.IsValueType) continue;
                     bool own = t.Assembly == typeof(Host).Assembly;
                     if (!own && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     var v = CopyValue(f.GetValue(src), map);
@@ -353,7 +353,7 @@ namespace UnityEngine
                 foreach (var e in list) nl.Add(CopyValue(e, map));
                 return nl;
             }
-            if (type.IsValueType || type.IsSerializable && !(v is Delegate))
+            if (type.IsValueType || type.Attributes.HasFlag(TypeAttributes.Serializable) && !(v is Delegate))
             {
                 var n = type.IsValueType ? Activator.CreateInstance(type) : Activator.CreateInstance(type, true);
                 CopyFields(v, n, type, map);
