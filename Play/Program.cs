@@ -23,7 +23,7 @@ public static class Program
         Console.Write(Show());
     }
 
-    /// <summary>press NAME | hold NAME SECONDS | axis NAME VALUE | click NAME | wait SECONDS | show; # starts a comment</summary>
+    /// <summary>press NAME | hold NAME SECONDS | axis NAME VALUE | click NAME [N] | wait SECONDS | show; # starts a comment</summary>
     public static void Command(string line)
     {
         var words = line.Split('#')[0].Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -34,7 +34,7 @@ public static class Program
             case "press": Host.Press(words[1]); break;
             case "hold": Host.Hold(words[1], Number(2)); break;
             case "axis": Host.SetAxis(words[1], Number(2)); break;
-            case "click": if (!Host.Click(words[1])) Console.WriteLine("no active button: " + words[1]); break;
+            case "click": if (!Host.Click(words[1], words.Length > 2 ? (int)Number(2) : 1)) Console.WriteLine("no active button: " + line); break;
             case "wait": Host.Run(Number(1)); break;
             case "show": Console.Write(Show()); break;
             default: Console.WriteLine("unknown command: " + line); break;

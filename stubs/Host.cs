@@ -104,11 +104,11 @@ namespace UnityEngine
 
         public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 
-        /// <summary>A mouse click on the active button of that name; false when there is none.</summary>
-        public static bool Click(string name)
+        /// <summary>A mouse click on the nth (from 1) active button of that name; false when there is none.</summary>
+        public static bool Click(string name, int nth = 1)
         {
             var button = Live.Where(g => g.name == name && g.activeInHierarchy && !g.pendingDestroy)
-                .Select(g => g.GetComponent<UI.Button>()).FirstOrDefault(b => b != null && b.enabled);
+                .Select(g => g.GetComponent<UI.Button>()).Where(b => b != null && b.enabled).Skip(nth - 1).FirstOrDefault();
             if (button == null) return false;
             Input.Down("Mouse0");
             try { button.onClick.Invoke(); }
