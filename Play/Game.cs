@@ -296,7 +296,7 @@ public static class Game
             player.limitLv = 3;
             player.limitCount = 3;
             player.securityNumber = 1;
-            player.endTime = 5;
+            player.endTime = 8;
             player.person = People;
             player.usya = new[] { Wrestler };
             system.AddComponent<AudioSource>();

@@ -91,7 +91,7 @@ public class FieldTests : World
         Run("axis Horizontal 1", "wait 2.2", "axis Horizontal 0", "wait 3");
         Assert.Equal(1, StaticBeen.GetTime());
         Assert.Equal(0, StaticBeen.GetCount());
-        Assert.Equal("残り4日", HudText("day"));
+        Assert.Equal("残り7日", HudText("day"));
         Assert.Equal("Park", Scene);
         Assert.True(ControlOn);
     }
@@ -187,6 +187,8 @@ public class FieldTests : World
     public void TalkingToTheWrestlerShowsItsLinesAndGivesControlBack()
     {
         StartStage();
+        System.usya[0].status.scene[0].scene = "Town";
+        Load(Game.TownScene);
         var wrestler = GameObject.FindGameObjectWithTag("Usya");
         Talk(wrestler);
         Assert.Equal("どすこい山", HudText("SpeakPanel/Name"));

@@ -70,7 +70,7 @@ public class StartTests : World
         Assert.Equal("4", HudText("Hp"));
         Assert.Equal("4", HudText("HpMax"));
         Assert.Equal(4f, Hud<Slider>("Slider").value);
-        Assert.Equal("残り5日", HudText("day"));
+        Assert.Equal("残り8日", HudText("day"));
         Assert.Equal("残り3回", HudText("count"));
         Assert.False(ControlOn);
         Run("wait 1.5");
