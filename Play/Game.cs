@@ -341,6 +341,7 @@ public static class Game
     {
         Obj("EventSystem").AddComponent<EventSystem>();
         var model = Obj("Knight");
+        Mesh3D(model, null, "Knight", true);
         model.AddComponent<Animator>();
         var s = model.AddComponent<SampleSclipt>();
         s.CharctorObject = Obj("Weapon_Bone", model);
