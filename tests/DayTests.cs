@@ -126,47 +126,40 @@ public class DayTests : World
         Assert.Equal(2, run(4, 0, new[] { "はなこ", "さくら" }));
     }
 
+    /// <summary>A new stage with the named people in Town (believers holding rumour n) and the wrestler in Park; one day passed.</summary>
+    private static void DayInTown(int limitLv, int rumour, int lv, string[] believers, params string[] names)
+    {
+        NewWorld(1);
+        StartQuiet();
+        System.limitLv = limitLv;
+        Place("Park", "usya");
+        Place("Town", names);
+        Believe(Game.Rumours[rumour], lv, believers);
+        PassDay();
+    }
+
     [Fact]
     public void PersonDestroyClearsOnlyARumourHeldByOverHalf()
     {
-        StartQuiet();
-        System.limitLv = 0;
-        Place("Park", "usya");
-        Place("Town", "たろう", "はなこ", "じろう");
-        Believe(Game.Rumours[2], 1, "たろう", "はなこ");
-        PassDay();
+        var pair = new[] { "たろう", "はなこ" };
+        DayInTown(0, 2, 1, pair, "たろう", "はなこ", "じろう");
         Assert.Null(Named("たろう").status.uwasa);
         Assert.Null(Named("はなこ").status.uwasa);
 
-        NewWorld(1);
-        StartQuiet();
-        System.limitLv = 0;
-        Place("Park", "usya");
-        Place("Town", "たろう", "はなこ", "じろう", "さくら");
-        Believe(Game.Rumours[2], 1, "たろう", "はなこ");
-        PassDay();
+        DayInTown(0, 2, 1, pair, "たろう", "はなこ", "じろう", "さくら");
         Assert.Equal(Game.Rumours[2], Named("たろう").status.uwasa);
     }
 
     [Fact]
     public void RumoursSpreadToThoseWhoseBelieveLevelIsWithinTheClampedSum()
     {
-        StartQuiet();
-        Place("Park", "usya");
-        Place("Town", "たろう", "はなこ", "じろう", "さくら");
-        Believe(Game.Rumours[2], 1, "たろう");
-        PassDay();
+        var all = new[] { "たろう", "はなこ", "じろう", "さくら" };
+        DayInTown(3, 2, 1, new[] { "たろう" }, all);
         Assert.Equal(Game.Rumours[2], Named("はなこ").status.uwasa);
         Assert.Equal(1, Named("はなこ").status.uwasaLv);
         Assert.Null(Named("じろう").status.uwasa);
 
-        NewWorld(1);
-        StartQuiet();
-        System.limitLv = 2;
-        Place("Park", "usya");
-        Place("Town", "たろう", "はなこ", "じろう", "さくら");
-        Believe(Game.Rumours[2], 3, "たろう");
-        PassDay();
+        DayInTown(2, 2, 3, new[] { "たろう" }, all);
         Assert.Equal(Game.Rumours[2], Named("じろう").status.uwasa);
         Assert.Equal(2, Named("じろう").status.uwasaLv);
         Assert.Null(Named("さくら").status.uwasa);
