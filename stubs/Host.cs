@@ -307,7 +307,6 @@ namespace UnityEngine
             if (parent != null) g.transform.SetParent(parent);
             g.transform.localPosition = src.transform.localPosition;
             g.transform.localRotation = src.transform.localRotation;
-            g.transform.localScale = src.transform.localScale;
             foreach (var c in src.components)
             {
                 if (c is Transform) continue;

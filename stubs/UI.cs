@@ -31,7 +31,6 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         private float max = 1, current;
-        public float minValue { get { return 0; } }
         public float maxValue { get { return max; } set { max = value; this.value = current; } }
         public float value { get { return current; } set { current = Mathf.Clamp(value, 0, max); } }
     }
@@ -71,8 +70,6 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
     // a call set in the inspector: a method on an object, with an optional argument; Instantiate re-points it
     [Serializable]
     public class PersistentCall
@@ -86,9 +83,7 @@ namespace UnityEngine.Events
     public class UnityEvent
     {
         public List<PersistentCall> calls = new List<PersistentCall>();
-        [NonSerialized] private List<UnityAction> listeners = new List<UnityAction>();
 
-        public void AddListener(UnityAction call) { listeners.Add(call); }
         public void AddPersistentCall(Object target, string methodName, object argument = null)
         {
             calls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
@@ -104,7 +99,6 @@ namespace UnityEngine.Events
                 try { m.Invoke(c.target, args); }
                 catch (TargetInvocationException e) { throw e.InnerException; }
             }
-            foreach (var l in listeners.ToList()) l();
         }
     }
 }
