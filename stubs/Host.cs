@@ -268,7 +268,6 @@ namespace UnityEngine
                 if (o is GameObject g) DestroyNow(g);
                 else if (o is Component c && !(c is Transform)) { c.destroyed = true; c.gameObject.components.Remove(c); }
             }
-            foreach (var c in coroutines.Where(c => c.owner.destroyed)) c.done = true;
         }
 
         private static void DestroyNow(GameObject g)
