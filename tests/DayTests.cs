@@ -163,6 +163,22 @@ public class DayTests : World
         Assert.Equal(Game.Rumours[2], Named("じろう").status.uwasa);
         Assert.Equal(2, Named("じろう").status.uwasaLv);
         Assert.Null(Named("さくら").status.uwasa);
+
+        // two rumours in the area: each passing keeps its own level for the next listener
+        NewWorld(1);
+        StartQuiet();
+        var goro = ScriptableObject.CreateInstance<Person>();
+        goro.status = new PersonStatus { name = "ごろう", believeLv = 2, obj = Game.PersonPrefab, scene = Named("じろう").status.scene };
+        System.person = System.person.Append(goro).ToArray();
+        System.limitLv = 3;
+        Place("Park", "usya");
+        Place("Town", all);
+        Believe(Game.Rumours[0], 1, "たろう");
+        Believe(Game.Rumours[2], 2, "さくら");
+        PassDay();
+        Assert.Equal(Game.Rumours[0], Named("はなこ").status.uwasa);
+        Assert.Equal(Game.Rumours[2], Named("じろう").status.uwasa);
+        Assert.Null(goro.status.uwasa);
     }
 
     [Fact]

@@ -39,6 +39,7 @@ public class FieldTests : World
         Assert.Equal(1f, Me.transform.forward.x, 3);
         Assert.Equal(pos + new Vector3(20, 25, -20), Camera.main.transform.position);
         Assert.Equal(8f, Camera.main.orthographicSize);
+        Assert.All(People, p => Assert.Equal(Quaternion.identity, p.transform.FindChild("hukidashi").rotation));
     }
 
     [Fact]

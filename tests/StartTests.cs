@@ -85,6 +85,14 @@ public class StartTests : World
         Assert.True(ControlOn);
         Assert.Equal(0f, Hud<Image>("Panel").color.a);
         Assert.False(StaticBeen.GetStartSw());
+
+        // a player already in the scene is the one the stage takes
+        NewWorld(1);
+        var there = Object.Instantiate(Game.PlayerPrefab);
+        StartStage();
+        Assert.Same(there, Assert.Single(GameObject.FindGameObjectsWithTag("Player")));
+        Assert.True(ControlOn);
+        Assert.False(StaticBeen.GetStartSw());
     }
 
     [Fact]

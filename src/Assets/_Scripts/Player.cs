@@ -59,6 +59,8 @@ public class Player : MonoBehaviour
 	private string saveActive = string.Empty;
 
 	private List<UwasaEnter> haveUwasas = new List<UwasaEnter>();
+	//実行中の日送り処理
+	private IEnumerator waitSpread;
 
 	private void Awake()
 	{
@@ -83,7 +85,7 @@ public class Player : MonoBehaviour
 		//プレイヤーオブジェクトを取得、または作成
 		try
 		{
-			obj = GameObject.FindGameObjectWithTag("Player").gameObject;
+			player = obj = GameObject.FindGameObjectWithTag("Player").gameObject;
 		}
 		catch (System.NullReferenceException) { }
 		if (obj == null)
@@ -777,7 +779,7 @@ public class Player : MonoBehaviour
 						}
 
 						uwasaList[uwasaList.Count - 1] = saveU;
-						uwasaLv[uwasaLv.Count - 1] = saveLv;
+						uwasaLv[uwasaList.Count - 1] = saveLv;
 
 						try
 						{
@@ -928,7 +930,7 @@ public class Player : MonoBehaviour
 
 					if (rateSw)
 					{
-						usya[j].status.uwasaLv = uwasaLv[0] * (int)(1 + count[0] * rate);
+						usya[j].status.uwasaLv = (int)(uwasaLv[0] * (1 + count[0] * rate));
 					}
 					else
 					{
@@ -1002,7 +1004,7 @@ public class Player : MonoBehaviour
 
 	void OnComplete()
 	{
-		StartCoroutine(WaitSpread());
+		StartCoroutine(waitSpread = WaitSpread());
 	}
 
 	IEnumerator WaitSpread()
@@ -1057,7 +1059,7 @@ public class Player : MonoBehaviour
 
 	IEnumerator GameOver()
 	{
-		StopCoroutine(WaitSpread());
+		StopCoroutine(waitSpread);
 
 		//処理を止める
 		can.GetComponent<Dont_Scene>().gameOver.SetActive(true);
@@ -1292,7 +1294,7 @@ public class Player : MonoBehaviour
 		if (can.transform.FindChild("Slider").gameObject.GetComponent<Slider>().value <= 0)
 		{
 			//フラグの処理
-			StopCoroutine(WaitSpread());//噂が広がる処理制止
+			StopCoroutine(waitSpread);//噂が広がる処理制止
 			yield return StartCoroutine(EndWait());
 
 			//何勝目か記録する

@@ -15,12 +15,6 @@ public class hukidashiAngle : MonoBehaviour
 
     void Update()
     {
-        Quaternion parentQuaternion = transform.rotation;
-        Quaternion eulerAngles = transform.localRotation;
-
-        transform.localRotation = Quaternion.Euler(
-            eulerAngles.x / parentQuaternion.x * defaultAngle.x,
-            eulerAngles.y / parentQuaternion.y * defaultAngle.y,
-            eulerAngles.z / parentQuaternion.z * defaultAngle.z);
+        transform.rotation = defaultAngle;
     }
 }
