@@ -1,4 +1,4 @@
-// J11 pass a day, J12 day cut-scenes, J13 stage clear, J14 game over.
+// Pass a day, day cut-scenes, stage clear, game over.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

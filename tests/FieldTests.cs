@@ -1,4 +1,4 @@
-// J5 walk, J6 change area, J7 pick up a rumour, J8 talk to a person, J9 tell a rumour, J10 talk to the wrestler.
+// Walk, change area, pick up a rumour, talk to a person, tell a rumour, talk to the wrestler.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// J15 pause menu, J16 equipment sample.
+// Pause menu, equipment sample.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;

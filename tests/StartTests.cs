@@ -1,4 +1,4 @@
-// J1 title menu, J2 stage select, J3 stage start, J4 speech window.
+// Title menu, stage select, stage start, speech window.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
