@@ -432,7 +432,7 @@ public class Player : MonoBehaviour
 	//回答者、力士の生成(タグで判定してるよね）
 	public void UpdatePerson()
 	{
-		foreach (Transform scene in GetComponent<Player>().GetCanvas().transform.FindChild("Map").transform)
+		foreach (Transform scene in GetCanvas().transform.FindChild("Map"))
 		{
 			Scene _activeScene = SceneManager.GetActiveScene();
 			if (_activeScene.name.Equals(scene.name))

@@ -228,8 +228,8 @@ public class UwasaFlow : MonoBehaviour
     private void OnComplete()
     {
         //切り替え終了後に文字をだす
-        system.GetComponent<Player>().GetCanvas().transform.FindChild("SpeakPanel").FindChild("Text").GetComponent<Text>().enabled = true;
-        system.GetComponent<Player>().GetCanvas().transform.FindChild("SpeakPanel").FindChild("TextController").GetComponent<TextController>().enabled = true;
+        system.GetCanvas().transform.FindChild("SpeakPanel").FindChild("Text").GetComponent<Text>().enabled = true;
+        system.GetCanvas().transform.FindChild("SpeakPanel").FindChild("TextController").GetComponent<TextController>().enabled = true;
     }
 
     void UpdateSize(float newSize)
@@ -251,7 +251,7 @@ public class UwasaFlow : MonoBehaviour
     /// </summary>
     void SpeakWindowTrue()
     {
-        GameObject canvas = system.GetComponent<Player>().GetCanvas();
+        GameObject canvas = system.GetCanvas();
 
         canvas.transform.FindChild("SpeakPanel").GetComponent<Image>().enabled = true;
         canvas.transform.FindChild("SpeakPanel").FindChild("NamePanel").GetComponent<Image>().enabled = true;
@@ -266,7 +266,7 @@ public class UwasaFlow : MonoBehaviour
     /// </summary>
     void SpeakWindowFalse()
     {
-        GameObject canvas = system.GetComponent<Player>().GetCanvas();
+        GameObject canvas = system.GetCanvas();
 
         canvas.transform.FindChild("SpeakPanel").GetComponent<Image>().enabled = false;
         canvas.transform.FindChild("SpeakPanel").FindChild("Text").GetComponent<Text>().enabled = false;

@@ -45,8 +45,8 @@ public class UwasaEnter : MonoBehaviour {
     public void TimePlus()
     {
         SpeakWindowTrue();
-        system.GetComponent<Player>().GetCanvas().transform.FindChild("SpeakPanel").FindChild("Text").GetComponent<Text>().enabled = true;
-        system.GetComponent<Player>().GetCanvas().transform.FindChild("SpeakPanel").FindChild("TextController").GetComponent<TextController>().enabled = true;
+        system.GetCanvas().transform.FindChild("SpeakPanel").FindChild("Text").GetComponent<Text>().enabled = true;
+        system.GetCanvas().transform.FindChild("SpeakPanel").FindChild("TextController").GetComponent<TextController>().enabled = true;
 
         StartCoroutine(Waiting());
     }
@@ -66,7 +66,7 @@ public class UwasaEnter : MonoBehaviour {
         GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("Se/laser07");
         GetComponent<AudioSource>().Play();
 
-        system.GetComponent<Player>().GetCanvas().transform.FindChild("SpeakPanel")
+        system.GetCanvas().transform.FindChild("SpeakPanel")
                 .GetComponent<SpeakDelete>().WindowDelete();
         SizeChage();
 
@@ -214,9 +214,9 @@ public class UwasaEnter : MonoBehaviour {
     /// </summary>
     void SpeakWindowTrue()
     {
-        system.GetComponent<Player>().GetCanvas().transform.FindChild("SpeakPanel")
+        system.GetCanvas().transform.FindChild("SpeakPanel")
                 .GetComponent<SpeakDelete>().WindowDelete();
-        GameObject canvas = system.GetComponent<Player>().GetCanvas();
+        GameObject canvas = system.GetCanvas();
 
         canvas.transform.FindChild("SpeakPanel").GetComponent<Image>().enabled = true;
         canvas.transform.FindChild("SpeakPanel").FindChild("NamePanel").GetComponent<Image>().enabled = true;

@@ -86,8 +86,8 @@ public class UsyaCol : MonoBehaviour
     private void OnComplete()
     {
         //切り替え終了後に文字をだす
-        system.GetComponent<Player>().GetCanvas().transform.FindChild("SpeakPanel").FindChild("Text").GetComponent<Text>().enabled = true;
-        system.GetComponent<Player>().GetCanvas().transform.FindChild("SpeakPanel").FindChild("TextController").GetComponent<TextController>().enabled = true;
+        system.GetCanvas().transform.FindChild("SpeakPanel").FindChild("Text").GetComponent<Text>().enabled = true;
+        system.GetCanvas().transform.FindChild("SpeakPanel").FindChild("TextController").GetComponent<TextController>().enabled = true;
     }
 
     IEnumerator SpeakWait()
@@ -101,10 +101,10 @@ public class UsyaCol : MonoBehaviour
         player.GetComponent<CameraPos>().enabled = true;
         speakSw = false;
         //会話用窓を消す
-        system.GetComponent<Player>().GetCanvas().transform.FindChild("SpeakPanel")
+        system.GetCanvas().transform.FindChild("SpeakPanel")
                 .GetComponent<SpeakDelete>().WindowDelete();
 
-        system.GetComponent<Player>().UpdatePerson();
+        system.UpdatePerson();
     }
 
     /// <summary>
@@ -147,14 +147,14 @@ public class UsyaCol : MonoBehaviour
     /// </summary>
     void SpeakWindowTrue()
     {
-        GameObject canvas = system.GetComponent<Player>().GetCanvas();
+        GameObject canvas = system.GetCanvas();
 
         canvas.transform.FindChild("SpeakPanel").GetComponent<Image>().enabled = true;
         canvas.transform.FindChild("SpeakPanel").FindChild("NamePanel").GetComponent<Image>().enabled = true;
-        canvas.transform.FindChild("SpeakPanel").FindChild("Name").GetComponent<Text>().text = system.GetComponent<Player>().usya[0].status.name;
+        canvas.transform.FindChild("SpeakPanel").FindChild("Name").GetComponent<Text>().text = system.usya[0].status.name;
         canvas.transform.FindChild("SpeakPanel").FindChild("Name").GetComponent<Text>().enabled = true;
         TextController text = canvas.transform.FindChild("SpeakPanel").FindChild("TextController").GetComponent<TextController>();
-        text.SetText(system.GetComponent<Player>().usya[0].status.texts[0].text);
+        text.SetText(system.usya[0].status.texts[0].text);
     }
 
     /// <summary>
@@ -162,7 +162,7 @@ public class UsyaCol : MonoBehaviour
     /// </summary>
     void SpeakWindowFalse()
     {
-        GameObject canvas = system.GetComponent<Player>().GetCanvas();
+        GameObject canvas = system.GetCanvas();
 
         canvas.transform.FindChild("SpeakPanel").GetComponent<Image>().enabled = false;
         canvas.transform.FindChild("SpeakPanel").FindChild("Text").GetComponent<Text>().enabled = false;
