@@ -44,8 +44,7 @@ public class LoadStage2 : MonoBehaviour {
 
 		StaticBeen.SetSceneList (stagesName);
 
-		GameObject[] pos = stagesPos;
-		StaticBeen.SetScenePosList (pos);
+		StaticBeen.SetScenePosList (stagesPos);
 
 		FadeOut ();
 

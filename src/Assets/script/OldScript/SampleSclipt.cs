@@ -168,7 +168,7 @@ public class SampleSclipt : MonoBehaviour
         if (Weapon[WCnt] != null)
         {
             //インスタンス化
-            GameObject targetObject = Instantiate(Weapon[WCnt]) as GameObject;
+            GameObject targetObject = Instantiate(Weapon[WCnt]);
             //インスタンス化した武器の子オブジェクトに胸のボーン
             targetObject.transform.parent = CharctorObject.transform;
             targetObject.transform.localPosition = new Vector3(0, 0, 0);
@@ -203,7 +203,7 @@ public class SampleSclipt : MonoBehaviour
         if (Armor_H[HCnt] != null)
         {
             //インスタンス化
-            GameObject targetObject = Instantiate(Armor_H[HCnt]) as GameObject;
+            GameObject targetObject = Instantiate(Armor_H[HCnt]);
             //インスタンス化した防具の子オブジェクトに胸と背中のボーン
             targetObject.transform.parent = CharctorObject3.transform;
             targetObject.transform.localPosition = new Vector3(0, 0, 0);
@@ -221,7 +221,7 @@ public class SampleSclipt : MonoBehaviour
         if (Armor_SL[HCnt] != null)
         {
             //インスタンス化
-            GameObject targetObject = Instantiate(Armor_SL[HCnt]) as GameObject;
+            GameObject targetObject = Instantiate(Armor_SL[HCnt]);
             //インスタンス化した防具の子オブジェクトに左腕のボーン
             targetObject.transform.parent = CharctorObject4.transform;
             targetObject.transform.localPosition = new Vector3(0, 0, 0);
@@ -238,7 +238,7 @@ public class SampleSclipt : MonoBehaviour
         if (Armor_SR[HCnt] != null)
         {
             //インスタンス化
-            GameObject targetObject = Instantiate(Armor_SR[HCnt]) as GameObject;
+            GameObject targetObject = Instantiate(Armor_SR[HCnt]);
             //インスタンス化した防具の子オブジェクトに右腕のボーン
             targetObject.transform.parent = CharctorObject5.transform;
             targetObject.transform.localPosition = new Vector3(0, 0, 0);
@@ -263,7 +263,7 @@ public class SampleSclipt : MonoBehaviour
         if (Armor_BL[BCnt] != null)
         {
             //インスタンス化
-            GameObject targetObject = Instantiate(Armor_BL[BCnt]) as GameObject;
+            GameObject targetObject = Instantiate(Armor_BL[BCnt]);
             //インスタンス化した防具の子オブジェクトに左足のボーン
             targetObject.transform.parent = CharctorObject6.transform;
             targetObject.transform.localPosition = new Vector3(0, 0, 0);
@@ -280,7 +280,7 @@ public class SampleSclipt : MonoBehaviour
         if (Armor_BR[BCnt] != null)
         {
             //インスタンス化
-            GameObject targetObject = Instantiate(Armor_BR[BCnt]) as GameObject;
+            GameObject targetObject = Instantiate(Armor_BR[BCnt]);
             //インスタンス化した防具の子オブジェクトに右足のボーン
             targetObject.transform.parent = CharctorObject7.transform;
             targetObject.transform.localPosition = new Vector3(0, 0, 0);
@@ -313,7 +313,7 @@ public class SampleSclipt : MonoBehaviour
         if (Shield[SCnt] != null)
         {
             //インスタンス化
-            GameObject targetObject = Instantiate(Shield[SCnt]) as GameObject;
+            GameObject targetObject = Instantiate(Shield[SCnt]);
             //インスタンス化した盾の子オブジェクトにボーン
             targetObject.transform.parent = CharctorObject2.transform;
             targetObject.transform.localPosition = new Vector3(0, 0, 0);
