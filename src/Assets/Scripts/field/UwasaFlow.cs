@@ -181,10 +181,10 @@ public class UwasaFlow : MonoBehaviour
             {
                 speakSw = false;
 
-                GameObject[] a = GameObject.FindGameObjectsWithTag("Uwasa");
-                foreach (GameObject b in a)
+                GameObject[] _uwasaS = GameObject.FindGameObjectsWithTag("Uwasa");
+                foreach (GameObject uwasa in _uwasaS)
                 {
-                    b.GetComponent<UwasaEnter>().target = gameObject;
+                    uwasa.GetComponent<UwasaEnter>().target = gameObject;
                 }
 
                 StartCoroutine(waitA());

@@ -24,9 +24,9 @@ public class UwasaAdd : MonoBehaviour
     {
         if (uwasa != null)
         {
-            GameObject a = Instantiate(image);
-            a.transform.SetParent(parent.transform);
-            a.transform.FindChild("Image").GetComponent<UwasaImage>().uwasa = uwasa;
+            GameObject content = Instantiate(image);
+            content.transform.SetParent(parent.transform);
+            content.transform.FindChild("Image").GetComponent<UwasaImage>().uwasa = uwasa;
             uwasa = null;
         }
 

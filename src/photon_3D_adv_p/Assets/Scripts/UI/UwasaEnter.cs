@@ -143,22 +143,22 @@ public class UwasaEnter : MonoBehaviour {
     /// </summary>
     public void DestroyUwasaCal()
     {
-        Uwasa[] n = new Uwasa[StaticBeen.GetUwasas().Length];
-        StaticBeen.GetUwasas().CopyTo(n, 0);
+        Uwasa[] uwasas = new Uwasa[StaticBeen.GetUwasas().Length];
+        StaticBeen.GetUwasas().CopyTo(uwasas, 0);
 
-        int[] m = new int[StaticBeen.GetUwasas().Length];
-        for (int i = 0; i < m.Length; i++)
+        int[] count = new int[StaticBeen.GetUwasas().Length];
+        for (int i = 0; i < count.Length; i++)
         {
-            m[i] = 0;
+            count[i] = 0;
         }
 
         for (int i = 0; i < StaticBeen.GetPerson().Count; i++)
         {
-            for (int j = 0; j < n.Length; j++)
+            for (int j = 0; j < uwasas.Length; j++)
             {
                 try
                 {
-                    if (n[j].Equals(StaticBeen.GetPerson()[i].transform.FindChild("sotai").GetComponent<UwasaFlow>().person.status.uwasa)) m[j]++;
+                    if (uwasas[j].Equals(StaticBeen.GetPerson()[i].transform.FindChild("sotai").GetComponent<UwasaFlow>().person.status.uwasa)) count[j]++;
                 }
                 catch (System.NullReferenceException e)
                 {
@@ -166,30 +166,30 @@ public class UwasaEnter : MonoBehaviour {
             }
         }
 
-        for (int i = 0; i < m.Length; i++)
+        for (int i = 0; i < count.Length; i++)
         {
-            for (int j = i + 1; j < m.Length; j++)
+            for (int j = i + 1; j < count.Length; j++)
             {
-                if (m[i] < m[j])
+                if (count[i] < count[j])
                 {
-                    int save = m[i];
-                    Uwasa saveUwasa = n[i];
-                    m[i] = m[j];
-                    m[j] = save;
+                    int save = count[i];
+                    Uwasa saveUwasa = uwasas[i];
+                    count[i] = count[j];
+                    count[j] = save;
 
-                    n[i] = n[j];
-                    n[j] = saveUwasa;
+                    uwasas[i] = uwasas[j];
+                    uwasas[j] = saveUwasa;
                 }
             }
         }
 
-        if (m[0] > StaticBeen.GetPerson().Count / 2)
+        if (count[0] > StaticBeen.GetPerson().Count / 2)
         {
             for (int i = 0; i < StaticBeen.GetPerson().Count; i++)
             {
                 try
                 {
-                    if (n[0].Equals(StaticBeen.GetPerson()[i].transform.FindChild("sotai").GetComponent<UwasaFlow>().person.status.uwasa))
+                    if (uwasas[0].Equals(StaticBeen.GetPerson()[i].transform.FindChild("sotai").GetComponent<UwasaFlow>().person.status.uwasa))
                     {
                         StaticBeen.GetPerson()[i].transform.FindChild("hukidashi").FindChild("huki").GetComponent<SpriteRenderer>().enabled = true;
 
