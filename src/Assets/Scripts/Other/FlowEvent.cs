@@ -90,11 +90,11 @@ public class FlowEvent: MonoBehaviour
 		for (int i =0; i<uwasaStock.Count;i++) {
 			int countUwasa = 0;
 			List<GameObject> stockPeroson = new List<GameObject>();
-			foreach (GameObject child2 in personRank[i]) {
-				foreach(string child3 in StaticBeen.GetPersonName()){
-					if(child3.Equals(child2.transform.FindChild("sotai").GetComponent<UwasaFlow>().person.status.name)){
+			foreach (GameObject child in personRank[i]) {
+				foreach(string name in StaticBeen.GetPersonName()){
+					if(name.Equals(child.transform.FindChild("sotai").GetComponent<UwasaFlow>().person.status.name)){
 						countUwasa+=1;
-						stockPeroson.Add(child2);
+						stockPeroson.Add(child);
 					}
 				}
 			}
@@ -163,13 +163,13 @@ public class FlowEvent: MonoBehaviour
 	}
 	
 	IEnumerator PersonUwasaFlowWait(int i,List<List<GameObject>> personRank,List<GameObject> stockPeroson,IEnumerator ie1,IEnumerator ie2,GameObject obj){
-		List<Coroutine> cor2=new List<Coroutine>();
-		cor2.Add(StartCoroutine (ie1));
-		cor2.Add(StartCoroutine (ie2));
-		foreach (Coroutine child in cor2) {
+		List<Coroutine> coroutines=new List<Coroutine>();
+		coroutines.Add(StartCoroutine (ie1));
+		coroutines.Add(StartCoroutine (ie2));
+		foreach (Coroutine child in coroutines) {
 			yield return child;
 		}
-		cor2=new List<Coroutine>();
+		coroutines=new List<Coroutine>();
 		for(int k= 0;k<personRank[i].Count;k++){
 			bool okSw=true;
 			foreach(GameObject child in stockPeroson){
@@ -179,11 +179,11 @@ public class FlowEvent: MonoBehaviour
 				}
 			}
 			if(okSw){
-				cor2.Add(StartCoroutine (PersonWait2 (i,k,personRank,obj)));
+				coroutines.Add(StartCoroutine (PersonWait2 (i,k,personRank,obj)));
 			}
 			yield return new WaitForSeconds (0.1f);
 		}
-		foreach (Coroutine child in cor2) {
+		foreach (Coroutine child in coroutines) {
 			yield return child;
 		}
 		yield return null;
